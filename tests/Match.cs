@@ -30,6 +30,16 @@ public class Match
         return printed.ToString();
     }
 
+    // Runs frames with nothing held until the game has printed this, a thousand at the most.
+    public string FeedUntil(string text)
+    {
+        for (int i = 0; i < 1000 && !printed.ToString().Contains(text); i++)
+        {
+            Game.Feed("1");
+        }
+        return printed.ToString();
+    }
+
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     public static Vector3 Position(string name) => GameObject.Find(name).transform.position;

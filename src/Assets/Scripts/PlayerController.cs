@@ -382,8 +382,7 @@ public class PlayerController : MonoBehaviour
         {
             if (Input.GetButtonUp("FakeShoot" + controlPostfix) || (stateTimer > 1.3f))
             {
-                mShotMeter.getIsShotSuccessful();
-                state = State.FakeSuccess;
+                state = mShotMeter.getIsShotSuccessful() ? State.FakeSuccess : State.FakeFail;
             }
             else
             {
