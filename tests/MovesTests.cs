@@ -9,7 +9,7 @@ public class MovesTests
         var match = new Match();
         match.Feed("25 Horizontal0=1", "1", "1 Shoot0");
         string printed = match.FeedUntil("Player a_dunkcomplete_");
-        Assert.Matches("a_dunkrise_(.|\n)*a_dunkloop_(.|\n)*a_dunkapex_(.|\n)*a_dunkfall_(.|\n)*a_dunkcomplete_\n.*holder Entities", printed);
+        Assert.Matches("(?s)a_dunkrise_.*a_dunkloop_.*a_dunkapex_.*a_dunkfall_.*a_dunkcomplete_\n.*holder Entities", printed);
         Assert.Equal("Rim", GameObject.Find("Player").transform.parent.name);
 
         match.Feed("2");
@@ -31,7 +31,7 @@ public class MovesTests
 
         string printed = match.Feed("2 Block1", "60");
         Assert.Contains("Player2 d_reach_", printed);
-        Assert.Matches("holder Entities\n.*Player2 d_reachwithball_\n.*holder Player2", printed);
+        Assert.Matches("(?s)holder Entities\n.*Player2 d_reachwithball_\n.*holder Player2", printed);
         Assert.DoesNotContain("basket", printed);
     }
 
@@ -55,7 +55,7 @@ public class MovesTests
     public void AFakeReleasedOffTheTargetFails()
     {
         string printed = new Match().Feed("15 FakeShoot0", "40");
-        Assert.Matches("Player a_fakefail_\n.*Player a_idle_", printed);
+        Assert.Matches("(?s)Player a_fakefail_\n.*Player a_idle_", printed);
         Assert.DoesNotContain("a_fake_", printed);
     }
 }

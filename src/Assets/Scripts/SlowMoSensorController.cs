@@ -17,7 +17,8 @@ public class SlowMoSensorController : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-
+        Time.timeScale = 0.5f;
+        Time.fixedDeltaTime = fixedTime * Time.timeScale;
     }
 
     void OnTriggerExit2D(Collider2D other)
