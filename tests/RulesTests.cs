@@ -15,7 +15,7 @@ public class RulesTests
     {
         var match = new Match();
         SpriteAnimator animator = new GameObject("Animated").AddComponent<SpriteAnimator>();
-        animator.currentAnimation = "";
+        animator.currentAnimation = "once";
         animator.animations = new[] { Animation("once", 3), Animation("next", 4) };
         match.Feed("1");
 

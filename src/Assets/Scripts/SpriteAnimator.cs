@@ -108,6 +108,7 @@ public class SpriteAnimator : MonoBehaviour {
         
         animationIndex = index;
         playingAnimation = animations[index].name.ToLower();
+        currentAnimation = animations[index].name;
         timer = 0;
         frame = 0;
         numFrames = animations[animationIndex].frames.Length;
@@ -183,7 +184,7 @@ public class SpriteAnimator : MonoBehaviour {
 
     public void Update()
     {
-        // if we are in editor mode, and we change the animation, update it
+        // if we change the animation in the inspector, update it
         if(currentAnimation.Length > 0 && playingAnimation != currentAnimation.ToLower() )
         {
             Play(currentAnimation);
