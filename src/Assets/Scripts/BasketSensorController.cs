@@ -36,8 +36,8 @@ public class BasketSensorController : MonoBehaviour {
 		GameObject scorer = ballControl.GetLastShooter ();
 
 		//add score
-		ScoreBoardController scorer2 = GameObject.Find ("ScoreBoard").GetComponent<ScoreBoardController> ();
-		scorer2.DoScoreDelta(scorer.GetComponent<PlayerController> ().playerIndex, ballControl.GetShotValue());
+		ScoreBoardController scoreBoard = GameObject.Find ("ScoreBoard").GetComponent<ScoreBoardController> ();
+		scoreBoard.DoScoreDelta(scorer.GetComponent<PlayerController> ().playerIndex, ballControl.GetShotValue());
 
 		ballControl.OnBasket ();
 		scorer.GetComponent<PlayerController> ().OnShotSuccess ();
