@@ -49,10 +49,10 @@ public class Shake : MonoBehaviour
             return 0;
         }
 
-        r += Mathf.Sin(_offset + ((float)m_timer * 1.3f)) * 0.25f * _intensity;
-        r += Mathf.Sin(_offset + ((float)m_timer * 0.9f)) * 0.25f * _intensity;
-        r += Mathf.Sin(_offset + ((float)m_timer * 0.7f)) * 0.25f * _intensity;
-        r += Mathf.Sin(_offset + ((float)m_timer * 2.4f)) * 0.25f * _intensity;
+        r += Mathf.Sin(_offset + (m_timer * 1.3f)) * 0.25f * _intensity;
+        r += Mathf.Sin(_offset + (m_timer * 0.9f)) * 0.25f * _intensity;
+        r += Mathf.Sin(_offset + (m_timer * 0.7f)) * 0.25f * _intensity;
+        r += Mathf.Sin(_offset + (m_timer * 2.4f)) * 0.25f * _intensity;
 
         return r;
     }

@@ -68,8 +68,7 @@ public class ShotMeterController : MonoBehaviour
 
     public bool getIsShotSuccessful()
     {
-        bool isSuccessful = Mathf.Abs(mIndicator.position.x - targetX) < targetHalfWidth;
-        return isSuccessful;
+        return Mathf.Abs(mIndicator.position.x - targetX) < targetHalfWidth;
     }
 
     public void SetHidden(bool hidden)
