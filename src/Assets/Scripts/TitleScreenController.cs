@@ -3,11 +3,6 @@ using UnityEngine;
 public class TitleScreenController : MonoBehaviour 
 {
 
-    public TitleScreenController()
-    {
-
-    }
-
 	// Use this for initialization
   	void Start () 
   	{
